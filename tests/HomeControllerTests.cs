@@ -46,6 +46,7 @@ public class HomeControllerTests(WebApplicationFactory<HomeController> factory) 
     {
         var id = Id((await Post("Create", "TaskID=0&Title=Booked&Start=10/29/2019 4:00 AM&End=10/29/2019 5:30 AM")).GetProperty("Data")[0]);
         Assert.NotEqual(0, id);
+        Assert.DoesNotContain(await Read("Read_Grid"), t => Id(t) == id);
         Assert.Contains(await Read("Read"), e => Id(e) == id);
 
         await Post("Update", $"TaskID={id}&Title=Moved&Start=10/30/2019 2:00 PM&End=10/30/2019 3:30 PM");

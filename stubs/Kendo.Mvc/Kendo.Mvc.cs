@@ -41,7 +41,7 @@ namespace Kendo.Mvc.UI.Fluent
     {
         private readonly Dictionary<string, object> options = new();
 
-        public Options Set(string key, object value) => With(this, o => o.options[key] = value);
+        internal Options Set(string key, object value) => With(this, o => o.options[key] = value);
 
         public Options Selected(bool selected) => Set("selected", selected);
 
@@ -79,7 +79,7 @@ namespace Kendo.Mvc.UI.Fluent
 
         public WidgetBuilder<T> Name(string name) => With(this, w => w.name = name);
 
-        public WidgetBuilder<T> Option(string key, object value) => With(this, w => w.Set(key, value));
+        private WidgetBuilder<T> Option(string key, object value) => With(this, w => w.Set(key, value));
 
         public WidgetBuilder<T> Date(DateTime date) => Option("date", date);
 
