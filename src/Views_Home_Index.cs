@@ -108,6 +108,7 @@ Write(Html.Kendo().Scheduler<TelerikAspNetCoreApp136.Models.SchedulerEventModel>
 			  m.Field(f => f.OwnerID).DefaultValue(1);
 			  m.RecurrenceId(f => f.RecurrenceID);
 		  })
+		  .Events(e => e.Error("error_handler"))
 		  .Read(read => read.Url(Url.Action("Read", "Home")))
 		  .Create(create => create.Url(Url.Action("Create", "Home")))
 		  .Destroy(destroy => destroy.Url(Url.Action("Delete", "Home")))
@@ -151,9 +152,9 @@ Write(Html.Kendo().Grid<TelerikAspNetCoreApp136.Models.SchedulerEventModel>()
             // event keeps the task's duration from the slot's start: a 09:00–10:30 task dropped on
             // a 14:00 slot becomes 14:00–15:30. A drop on an all-day slot makes an all-day event.
             // The scheduler re-renders its view content on every data bind, so the drop area is
-            // attached again in onDataBound. The error handler alerts every server message. It
-            // then cancels the scheduler's next dataBinding once, so the failed change is not
-            // shown.
+            // attached again in onDataBound. The error handler, on both data sources, alerts every
+            // server message. On a scheduler error it then cancels the scheduler's next
+            // dataBinding once, so the failed change is not shown.
             WriteLiteral(@"
 
 <script>
@@ -185,12 +186,13 @@ Write(Html.Kendo().Grid<TelerikAspNetCoreApp136.Models.SchedulerEventModel>()
 
                   ");
             // The task is removed from the list and deleted on the server before the booked copy
-            // is added and saved to the scheduler. Reading the grid again afterwards refreshes the
-            // list from the server.
+            // is added and saved to the scheduler. Reading the grid again once the delete is done
+            // refreshes the list from the server.
             WriteLiteral(@"  //delete current event:
                     grid.dataSource.remove(dataItem);
-                    grid.dataSource.sync();
-                    grid.dataSource.read();
+                    grid.dataSource.sync().always(function () {
+                        grid.dataSource.read();
+                    });
 
                     //Save the new event and sync it with server:
                     scheduler.dataSource.add(newEvent);
@@ -247,10 +249,12 @@ Write(Html.Kendo().Grid<TelerikAspNetCoreApp136.Models.SchedulerEventModel>()
             alert(message);
 
             var scheduler = $(""#scheduler"").data(""kendoScheduler"");
-            scheduler.one(""dataBinding"", function (e) {
-                //prevent saving if server error is thrown
-                e.preventDefault();
-            })
+            if (this === scheduler.dataSource) {
+                scheduler.one(""dataBinding"", function (e) {
+                    //prevent saving if server error is thrown
+                    e.preventDefault();
+                })
+            }
         }
     }
 </script>

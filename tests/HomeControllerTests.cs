@@ -28,7 +28,8 @@ public class HomeControllerTests(WebApplicationFactory<HomeController> factory) 
         Assert.Contains("kendoGrid({\"scrollable\":true,\"columns\":[{\"field\":\"Title\"},{\"field\":\"Description\"},"
             + "{\"field\":\"Start\",\"format\":\"{0:yyyy/MM/dd HH:mm}\"},{\"field\":\"End\",\"format\":\"{0:yyyy/MM/dd HH:mm}\"}]", page);
         Assert.Contains("\"Start\":{\"type\":\"date\"}", page);
-        Assert.Contains("\"error\":error_handler", page);
+        Assert.Contains("error_handler,\"type\":\"aspnetmvc-ajax\",\"transport\":{\"read\":{\"url\":\"/Home/Read\"}", page);
+        Assert.Contains("error_handler,\"type\":\"aspnetmvc-ajax\",\"transport\":{\"read\":{\"url\":\"/Home/Read_Grid\"}", page);
     }
 
     [Fact]
