@@ -175,7 +175,6 @@ Write(Html.Kendo().Grid<TelerikAspNetCoreApp136.Models.SchedulerEventModel>()
                 var dataItem = grid.dataItem(grid.select());
 
                 if (dataItem && slot) {
-                    var offsetMiliseconds = new Date().getTimezoneOffset() * 60000;
                     var newEvent = {
                         title: dataItem.Title,
                         end: new Date(slot.startDate.getTime() + (dataItem.End - dataItem.Start)),
