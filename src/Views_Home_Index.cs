@@ -19,9 +19,8 @@ namespace AspNetCore
     #line default
     #line hidden
     #line 3 "dc7547465ef5bd10775cbe418a1650e5082744f0" 
-    using TelerikAspNetCoreApp136
-
-    ;
+    using TelerikAspNetCoreApp136;
+    
     #line default
     #line hidden
     #line 1 "93a91f70e6fde3c917bf391510ddb5d8f0d3bad6" 
@@ -40,7 +39,6 @@ namespace AspNetCore
     #line default
     #line hidden
     #line 6 "17ae67fb572f94bb4c5b00400ab41576445d807f" 
-    using System;
     
     #line default
     #line hidden
@@ -53,7 +51,6 @@ namespace AspNetCore
     #line default
     #line hidden
     #line 9 "ba20f22e9e208d5bbe9b96df9e380d021adf9016" 
-    using System.Threading.Tasks;
     
     #line default
     #line hidden
